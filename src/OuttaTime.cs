@@ -96,11 +96,11 @@ namespace FluxKapacitor
 		public void RunFlux() {
 			timeJump = !timeJump;
 			if (!timeJump) {
-				Debug.Log("[FK] Rendering GUI");
+				Debug.Log("[FK] DE-Rendering GUI");
 				RenderingManager.RemoveFromPostDrawQueue(0, OnDraw);
 				Events["RunFlux"].guiName = "Enable Time Circuits";
 			} else {
-				Debug.Log("[FK] DE-Rendering GUI");
+				Debug.Log("[FK] Rendering GUI");
 				RenderingManager.AddToPostDrawQueue(0, OnDraw);
 				Events["RunFlux"].guiName = "Disable Time Circuits";
 			}
