@@ -84,7 +84,7 @@ namespace FluxKapacitor
 				Game _gamee = GamePersistence.LoadGame(currentText,HighLogic.SaveFolder, true, true);
 				Debug.Log("[FK] Starting Coroutine TravelTime");
 				StartCoroutine(TravelTime(_gamee));
-			} else {
+			} else if (loopBlock) {
 				errInfo = "SPEED UP & CONFIRM CHARGE >= 1.21!";
 			}
 		}

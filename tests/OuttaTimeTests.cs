@@ -97,6 +97,6 @@ public class OuttaTimeTests
 		Assert.DoesNotContain("Game started", output.ToString());
 		vessel.speed = 38.5;
 		Assert.Contains("Game started from saves/default/past.sfs", Frame());
-		Assert.Contains("[FK] Destination unknown", Frame());
+		Assert.Contains("SPEED!\n[FK] Destination unknown", Frame());
 	}
 }
