@@ -81,9 +81,9 @@ namespace FluxKapacitor
 				Debug.Log("[FK] Initiating Time Travel");
 				errInfo = "SPEED AQUIRED! MAINTAIN SPEED!";
 				Debug.Log("[FK] Attempting to load destination");
-				Game _gamee = GamePersistence.LoadGame(currentText,HighLogic.SaveFolder, true, true);
+				Game game = GamePersistence.LoadGame(currentText,HighLogic.SaveFolder, true, true);
 				Debug.Log("[FK] Starting Coroutine TravelTime");
-				StartCoroutine(TravelTime(_gamee));
+				StartCoroutine(TravelTime(game));
 			} else if (loopBlock) {
 				errInfo = "SPEED UP & CONFIRM CHARGE >= 1.21!";
 			}
@@ -108,16 +108,16 @@ namespace FluxKapacitor
 		}
 		public override void OnActive() {
 		}
-		IEnumerator TravelTime(Game _gamee) {
+		IEnumerator TravelTime(Game game) {
 			Debug.Log("[FK] Effect & Sound to be re-implemented");
 			yield return new WaitForSeconds(1f);
 			errInfo = "SPEED AQUIRED! MAINTAIN SPEED!";
 			// After the one-second wait the speed may fall up to 0.5 m/s below the minimum.
 			// Switching the circuits off during the wait, or a failed load (null game), cancels
 			// the jump.
-			if (timeJump && (vessel.speed+.5) >= minSpeedTT && _gamee != null && part.RequestResource("GigaWatts",1.0f) != 0.0f) {
+			if (timeJump && (vessel.speed+.5) >= minSpeedTT && game != null && part.RequestResource("GigaWatts",1.0f) != 0.0f) {
 				Debug.Log("[FK] Attempting Time Travel");
-				_gamee.Start();
+				game.Start();
 				yield return new WaitForSeconds(.5f);
 				Debug.Log("[FK] Destination unknown");
 				loopBlock = true;
