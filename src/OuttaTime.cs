@@ -59,7 +59,7 @@ namespace FluxKapacitor
 			
 			GUILayout.BeginHorizontal(GUILayout.Width(250));
 			GUILayout.Label("Current Speed: ");
-			GUILayout.Label(Math.Round((vessel.speed * 2.24)) + " mph");
+			GUILayout.Label(Math.Round(vessel.speed * 2.24) + " mph");
 			GUILayout.EndHorizontal();
 
 			GUILayout.BeginHorizontal(GUILayout.Width(250));
